@@ -1,0 +1,14 @@
+using Xamarin.Forms.Xaml;
+
+namespace brilenix.Styles
+{
+    [XamlFilePath("Styles/SmallDevicesStyle.xaml")]
+    public partial class SmallDevicesStyle : Xamarin.Forms.ResourceDictionary
+    {
+        public SmallDevicesStyle()
+        {
+            // Loads the styles declared in the XAML; without it the dictionary stays empty.
+            InitializeComponent();
+        }
+    }
+}

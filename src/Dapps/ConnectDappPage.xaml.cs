@@ -1,0 +1,10 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace brilenix.Views.Dapps
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ConnectDappPage : ContentPage
+    {
+    }
+}

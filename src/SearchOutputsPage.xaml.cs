@@ -1,0 +1,19 @@
+using brilenix.ViewModels;
+using Brilenix;
+using Brilenix.Core;
+using Brilenix.Wallet.Abstract;
+using Xamarin.Forms;
+
+namespace brilenix.Views
+{
+    public partial class SearchOutputsPage : ContentPage
+    {
+        public SearchOutputsPage(IAccount account, CurrencyConfig currency)
+        {
+            InitializeComponent();
+
+            BindingContextPage.BindingContext =
+                new AvailableOutputsViewModel(account, currency);
+        }
+    }
+}

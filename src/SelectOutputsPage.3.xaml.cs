@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace brilenix.Views
+{
+    public partial class SelectOutputsPage : ContentPage
+    {
+    }
+}

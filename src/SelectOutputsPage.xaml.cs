@@ -1,0 +1,14 @@
+using brilenix.ViewModels;
+using Xamarin.Forms;
+
+namespace brilenix.Views
+{
+    public partial class SelectOutputsPage : ContentPage
+    {
+        public SelectOutputsPage(SelectOutputsViewModel selectOutputsViewModel)
+        {
+            InitializeComponent();
+            BindingContext = selectOutputsViewModel;
+        }
+    }
+}
