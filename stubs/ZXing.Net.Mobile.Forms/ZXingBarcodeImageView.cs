@@ -1,0 +1,38 @@
+// Stand-in for ZXing.Net.Mobile.Forms (not served): the barcode view holds the value, format and
+// options; the text device prints the value it encodes.
+using Xamarin.Forms;
+using ZXing;
+using ZXing.Common;
+
+namespace ZXing.Net.Mobile.Forms
+{
+    public class ZXingBarcodeImageView : Image
+    {
+        public static readonly BindableProperty BarcodeValueProperty =
+            BindableProperty.Create(nameof(BarcodeValue), typeof(string), typeof(ZXingBarcodeImageView));
+
+        public static readonly BindableProperty BarcodeFormatProperty =
+            BindableProperty.Create(nameof(BarcodeFormat), typeof(BarcodeFormat), typeof(ZXingBarcodeImageView));
+
+        public static readonly BindableProperty BarcodeOptionsProperty =
+            BindableProperty.Create(nameof(BarcodeOptions), typeof(EncodingOptions), typeof(ZXingBarcodeImageView));
+
+        public string BarcodeValue
+        {
+            get => (string)GetValue(BarcodeValueProperty);
+            set => SetValue(BarcodeValueProperty, value);
+        }
+
+        public BarcodeFormat BarcodeFormat
+        {
+            get => (BarcodeFormat)GetValue(BarcodeFormatProperty);
+            set => SetValue(BarcodeFormatProperty, value);
+        }
+
+        public EncodingOptions BarcodeOptions
+        {
+            get => (EncodingOptions)GetValue(BarcodeOptionsProperty);
+            set => SetValue(BarcodeOptionsProperty, value);
+        }
+    }
+}
