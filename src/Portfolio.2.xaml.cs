@@ -159,6 +159,14 @@ namespace brilenix.Views
             return cell;
         }
 
+        private sealed class ItemTemplateLoader
+        {
+            internal object[] parentValues;
+            internal Portfolio root;
+
+            internal object LoadDataTemplate() => root.LoadCurrencyItemTemplate();
+        }
+
         private object FindResource(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace brilenix.Views
 {
-    [XamlFilePath("Views/SearchOutputsPage.xaml")]
     public partial class SearchOutputsPage : ContentPage
     {
         private DataTemplate CreateOutputTemplate()

@@ -11,6 +11,7 @@ namespace brilenix.Views
         public SearchOutputsPage(IAccount account, CurrencyConfig currency)
         {
             InitializeComponent();
+            OutputsListView.ItemTemplate = CreateOutputTemplate();
 
             BindingContextPage.BindingContext =
                 new AvailableOutputsViewModel(account, currency);

@@ -8,7 +8,6 @@ using brilenix.Helpers;
 
 namespace brilenix.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SelectAddressPage : ContentPage
     {
         public SelectAddressPage()

@@ -127,9 +127,9 @@ namespace brilenix.Views
                 HasUnevenRows = true,
                 SeparatorVisibility = SeparatorVisibility.None,
                 VerticalOptions = LayoutOptions.FillAndExpand,
-                Footer = "",
-                ItemTemplate = new DataTemplate(CreateOutputTemplate)
+                Footer = ""
             };
+            ItemsListView = outputsListView;
             outputsListView.SetBinding(ListView.ItemsSourceProperty, "Outputs");
             SetThemeResource(outputsListView, BackgroundColorProperty, "MainBackgroundColor", "MainBackgroundColorDark");
 
@@ -148,7 +148,7 @@ namespace brilenix.Views
                 ColumnSpacing = 0,
                 RowSpacing = 0
             };
-            SetThemeResource(footerGrid, BackgroundColorProperty, "ButtonContainerColorDark", "ButtonContainerColorDark");
+            SetThemeResource(footerGrid, BackgroundColorProperty, "ButtonContainerColor", "ButtonContainerColorDark");
             footerGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1) });
             footerGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(36) });
             footerGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(36) });

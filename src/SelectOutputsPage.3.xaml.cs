@@ -4,5 +4,7 @@ namespace brilenix.Views
 {
     public partial class SelectOutputsPage : ContentPage
     {
+        private SelectOutputsPage BindingContextPage;
+        private ListView ItemsListView;
     }
 }

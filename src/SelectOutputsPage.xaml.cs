@@ -6,8 +6,8 @@ namespace brilenix.Views
     public partial class SelectOutputsPage : ContentPage
     {
         public SelectOutputsPage(SelectOutputsViewModel selectOutputsViewModel)
+            : this()
         {
-            InitializeComponent();
             BindingContext = selectOutputsViewModel;
         }
     }

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace brilenix.Views.Collectibles
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NftPage : ContentPage
     {
     }

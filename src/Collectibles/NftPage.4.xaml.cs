@@ -17,9 +17,10 @@ namespace brilenix.Views.Collectibles
                     Dark = Application.Current?.Resources["ListViewSelectedBackgroundColorDark"],
                     Light = Application.Current?.Resources["ListViewSelectedBackgroundColor"]
                 };
-                cell.SetBinding(
+                cell.SetOnAppTheme(
                     CustomViewCell.SelectedBackgroundColorProperty,
-                    ((IMarkupExtension<BindingBase>)selectedBackground).ProvideValue(null));
+                    selectedBackground.Light,
+                    selectedBackground.Dark);
 
                 var grid = new Grid
                 {

@@ -1,10 +1,6 @@
 using brilenix.Services;
-using brilenix.Models;
-using brilenix.ViewModels.CreateSwapViewModels;
 using brilenix.ViewModels.ConversionViewModels;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
-using brilenix.Common;
 using brilenix.ViewModels;
 
 namespace brilenix.Views.CreateSwap

@@ -2,6 +2,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using brilenix.ViewModels;
+using ConversionViewModels = brilenix.ViewModels.ConversionViewModels;
 
 namespace brilenix.Views.CreateSwap
 {

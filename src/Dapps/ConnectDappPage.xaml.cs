@@ -1,3 +1,4 @@
+using brilenix.ViewModels.DappsViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -6,5 +7,11 @@ namespace brilenix.Views.Dapps
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConnectDappPage : ContentPage
     {
+        public ConnectDappPage(ConnectDappViewModel connectDappViewModel)
+        {
+            InitializeComponent();
+
+            BindingContext = connectDappViewModel;
+        }
     }
 }

@@ -6,9 +6,15 @@ using brilenix.ViewModels.DappsViewModels;
 
 namespace brilenix.Views.Dapps
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DappInfoPage : ContentPage
     {
+        public DappInfoPage(DappInfoViewModel dappInfoViewModel)
+        {
+            InitializeComponent();
+
+            BindingContext = dappInfoViewModel;
+        }
+
         /// <summary>
         /// Each read builds a new template, and its factory runs once per item, so items never
         /// share a label or span.

@@ -1,4 +1,3 @@
-using brilenix.Common;
 using brilenix.Converters;
 using brilenix.Helpers;
 using brilenix.ViewModels.DappsViewModels;
@@ -113,7 +112,7 @@ namespace brilenix.Views.Dapps
             };
             Grid.SetRow(permissionsList, 3);
             permissionsList.SetBinding(BindableLayout.ItemsSourceProperty, "PermissionStrings");
-            BindableLayout.SetItemTemplate(permissionsList, new DataTemplate(CreatePermissionItem));
+            BindableLayout.SetItemTemplate(permissionsList, BulletItemTemplate);
             permissionsGrid.Children.Add(permissionsList);
 
             permissionsGrid.Children.Add(CreateSeparator(4, 1));

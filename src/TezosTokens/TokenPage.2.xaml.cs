@@ -1,10 +1,8 @@
 #pragma warning disable RCS1036 // Remove unnecessary blank line.
 
 using System;
-using Brilenix.Common;
 using brilenix.ViewModels;
 using brilenix.ViewModels.CurrencyViewModels;
-using Brilenix.Wallet.Tezos;
 using Lottie.Forms;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
@@ -19,10 +17,11 @@ namespace brilenix.Views.TezosTokens
         {
             InitializeComponent();
 
-            var viewModel = (TokenViewModel)BindingContext;
+            OperationsListView.ItemTemplate = InViewCell(CreateOperationTemplate());
+            OperationsListView.GroupHeaderTemplate = InViewCell(CreateDateGroupHeaderTemplate());
 
-            Appearing += (sender, args) => viewModel.SubscribeToUpdates();
-            Disappearing += (sender, args) => viewModel.UnsubscribeFromUpdates();
+            Appearing += (sender, args) => ((TokenViewModel)BindingContext).SubscribeToUpdates();
+            Disappearing += (sender, args) => ((TokenViewModel)BindingContext).UnsubscribeFromUpdates();
         }
 
         private async void OnOperationSelected(object sender, SelectedItemChangedEventArgs args)
@@ -44,6 +43,9 @@ namespace brilenix.Views.TezosTokens
 
             ((ListView)sender).SelectedItem = null;
         }
+
+        private static DataTemplate InViewCell(DataTemplate viewTemplate) =>
+            new DataTemplate(() => new ViewCell { View = (View)viewTemplate.CreateContent() });
 
         private static DataTemplate CreateOperationTemplate() =>
             new DataTemplate(CreateOperationView);

@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace brilenix.Views.TezosTokens
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TokenPage : ContentPage
     {
-        public TokenPage()
-        {
-            InitializeComponent();
-        }
-
         public TokenPage(CurrencyViewModel tokenViewModel)
          : this()
         {

@@ -1,14 +1,10 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using brilenix.ViewModels.SendViers;
-using Brilenix.ViewModels;
-using brilenix.Models;
 
 using brilenix.ViewModels.CurrencyViewModels;
 
 namespace brilenix.Views.TezosTokens
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TokenPage : ContentPage
     {
         private DataTemplate CreateDateGroupHeaderTemplate()

@@ -2,7 +2,6 @@ using Xamarin.Forms.Xaml;
 
 namespace brilenix.Styles
 {
-    [XamlFilePath("Styles/GeneralDevicesStyle.xaml")]
     public partial class GeneralDevicesStyle : global::Xamarin.Forms.ResourceDictionary
     {
         public GeneralDevicesStyle()

@@ -2,7 +2,6 @@ using Xamarin.Forms.Xaml;
 
 namespace brilenix.Styles
 {
-    [XamlFilePath("Styles/SmallDevicesStyle.xaml")]
     public partial class SmallDevicesStyle : Xamarin.Forms.ResourceDictionary
     {
         public SmallDevicesStyle()
