@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Microsoft.Extensions.Configuration;
 using TextDevice;
 using Xamarin.Forms;
@@ -22,6 +23,8 @@ namespace Tests
         public AppRun(Action<JsonNode> wallet = null, Action<JsonNode> network = null)
         {
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            // The test's thread waits as the phone's main thread does; timers need other threads.
+            ThreadPool.SetMinThreads(16, 16);
             var folder = Directory.CreateTempSubdirectory("brilenix-test").FullName;
             WalletFile = Copy("wallet.json", folder, wallet);
             NetworkFile = Copy("network.json", folder, network);
@@ -54,6 +57,18 @@ namespace Tests
             Phone.Send(Regex.Matches(before, @"#(\d+)").Last().Groups[1].Value);
             return Phone.Screen;
         }
+
+        /// <summary>
+        /// Fills the entry that shows placeholder.
+        /// </summary>
+        public string Type(string placeholder, string text)
+        {
+            var row = Phone.Screen.Split(Environment.NewLine).First(l => l.Contains(placeholder));
+            Phone.Send($"type {Regex.Match(row, @"#(\d+)").Groups[1].Value} {text}");
+            return Phone.Screen;
+        }
+
+        public void Back() => Phone.Send("back");
 
         public JsonNode Network => JsonNode.Parse(File.ReadAllText(NetworkFile));
 

@@ -35,7 +35,10 @@ namespace TextDevice
         public Phone(double screenWidth = 390)
         {
             SetSynchronizationContext(this);
+            while (PopupNavigation.Instance.PopupStack.Count > 0)
+                PopupNavigation.Instance.PopAsync();
             Device.PlatformServices = this;
+            Ticker.SetDefault(null);
             Device.Info = new ScreenInfo(new Size(screenWidth, 844));
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) =>
