@@ -20,7 +20,7 @@ namespace Tests
     /// </summary>
     public sealed class AppRun
     {
-        public AppRun(Action<JsonNode> wallet = null, Action<JsonNode> network = null)
+        public AppRun(Action<JsonNode> wallet = null, Action<JsonNode> network = null, double screenWidth = 390)
         {
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             // The test's thread waits as the phone's main thread does; timers need other threads.
@@ -28,7 +28,7 @@ namespace Tests
             var folder = Directory.CreateTempSubdirectory("brilenix-test").FullName;
             WalletFile = Copy("wallet.json", folder, wallet);
             NetworkFile = Copy("network.json", folder, network);
-            Phone = new Phone();
+            Phone = new Phone(screenWidth);
             Start();
         }
 
@@ -69,6 +69,15 @@ namespace Tests
         }
 
         public void Back() => Phone.Send("back");
+
+        /// <summary>
+        /// Asserts that the texts stand on the screen in this order.
+        /// </summary>
+        public static void InOrder(string screen, params string[] texts)
+        {
+            for (var i = 1; i < texts.Length; i++)
+                Assert.True(screen.IndexOf(texts[i - 1], StringComparison.Ordinal) < screen.IndexOf(texts[i], StringComparison.Ordinal), screen);
+        }
 
         public JsonNode Network => JsonNode.Parse(File.ReadAllText(NetworkFile));
 

@@ -93,17 +93,17 @@ namespace Tests
             app.Tap("[ic_send]");
             var screen = app.Tap("Bitcoin");
             Assert.Contains("[by amount]", screen);
-            AssertOrder(screen, "0.2 BTC", "0.1 BTC", "0.05 BTC");
+            AppRun.InOrder(screen, "0.2 BTC", "0.1 BTC", "0.05 BTC");
 
             screen = app.Tap("[ic_sort__up]");
-            AssertOrder(screen, "0.05 BTC", "0.1 BTC", "0.2 BTC");
+            AppRun.InOrder(screen, "0.05 BTC", "0.1 BTC", "0.2 BTC");
 
             screen = app.Tap("[by amount]");
             Assert.Contains("[by address]", screen);
-            AssertOrder(screen, "aaaa 0.2 BTC", "aaaa 0.1 BTC", "bbbb 0.05 BTC");
+            AppRun.InOrder(screen, "aaaa 0.2 BTC", "aaaa 0.1 BTC", "bbbb 0.05 BTC");
 
             screen = app.Tap("[ic_sort__down]");
-            AssertOrder(screen, "bbbb 0.05 BTC", "aaaa 0.1 BTC", "aaaa 0.2 BTC");
+            AppRun.InOrder(screen, "bbbb 0.05 BTC", "aaaa 0.1 BTC", "aaaa 0.2 BTC");
         }
 
         [Fact]
@@ -135,11 +135,5 @@ namespace Tests
         }
 
         private static int Count(string screen, string text) => screen.Split(text).Length - 1;
-
-        private static void AssertOrder(string screen, params string[] texts)
-        {
-            for (var i = 1; i < texts.Length; i++)
-                Assert.True(screen.IndexOf(texts[i - 1], StringComparison.Ordinal) < screen.IndexOf(texts[i], StringComparison.Ordinal), screen);
-        }
     }
 }

@@ -1,3 +1,5 @@
+using brilenix.Styles;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Tests
@@ -27,6 +29,16 @@ namespace Tests
             Assert.DoesNotContain("test network", app.Screen);
             Assert.Contains("#1 [Portfolio]*  #2 [Exchange]  #3 [Dapps]  #4 [Settings]", app.Screen);
             Assert.Contains("Coins and tokens", app.Screen);
+        }
+
+        [Fact]
+        public void NarrowScreenTakesTheSmallDevicesStyles()
+        {
+            new AppRun(screenWidth: 320);
+            Assert.Contains(Application.Current.Resources.MergedDictionaries, styles => styles is SmallDevicesStyle);
+
+            new AppRun();
+            Assert.Contains(Application.Current.Resources.MergedDictionaries, styles => styles is GeneralDevicesStyle);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System.Linq;
 using Xamarin.Forms;
 
 namespace brilenix.Behaviors

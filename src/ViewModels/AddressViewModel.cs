@@ -121,14 +121,7 @@ namespace brilenix.ViewModels
         public AddressViewModel SelectedAddress
         {
             get => _selectedAddress;
-            set
-            {
-                if (!SetProperty(ref _selectedAddress, value) || value == null)
-                    return;
-
-                SelectedAddress = null;
-                _onSelected(value);
-            }
+            set => Pick(ref _selectedAddress, value, _onSelected);
         }
 
         public ICommand CopyCommand { get; }

@@ -25,6 +25,20 @@ namespace brilenix.ViewModels
             OnPropertyChanged(propertyName);
             return true;
         }
+
+        /// <summary>
+        /// Takes the row picked in a list: clears the selection, so that the same row can be
+        /// picked again, and hands the row on.
+        /// </summary>
+        protected void Pick<T>(ref T field, T value, Action<T> handOn, [CallerMemberName] string propertyName = null)
+            where T : class
+        {
+            if (!SetProperty(ref field, value, propertyName) || value == null)
+                return;
+
+            SetProperty(ref field, null, propertyName);
+            handOn(value);
+        }
     }
 
     /// <summary>

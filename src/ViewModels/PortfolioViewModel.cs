@@ -48,14 +48,7 @@ namespace brilenix.ViewModels
         public CurrencyViewModel SelectedCurrency
         {
             get => _selectedCurrency;
-            set
-            {
-                if (!SetProperty(ref _selectedCurrency, value) || value == null)
-                    return;
-
-                SelectedCurrency = null;
-                value.OpenAsync();
-            }
+            set => Pick(ref _selectedCurrency, value, currency => currency.OpenAsync());
         }
 
         public bool IsRestoring

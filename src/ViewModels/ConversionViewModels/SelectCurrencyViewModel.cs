@@ -103,20 +103,16 @@ namespace brilenix.ViewModels.ConversionViewModels
         public SelectCurrencyViewModelItem SelectedCurrency
         {
             get => _selectedCurrency;
-            set
+            set => Pick(ref _selectedCurrency, value, item =>
             {
-                if (!SetProperty(ref _selectedCurrency, value) || value == null)
-                    return;
-
-                SelectedCurrency = null;
                 if (Type == SelectCurrencyType.From)
-                    ChangeAddressesAsync(value);
+                    ChangeAddressesAsync(item);
                 else
                     NavigationService.ShowPopupAsync(new ReceiveBottomSheet
                     {
-                        BindingContext = new ReceiveViewModel(_account, value.CurrencyViewModel.Currency, value.Address)
+                        BindingContext = new ReceiveViewModel(_account, item.CurrencyViewModel.Currency, item.Address)
                     });
-            }
+            });
         }
 
         public ICommand ChangeAddressesCommand { get; }

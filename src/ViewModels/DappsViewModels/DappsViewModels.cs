@@ -32,14 +32,7 @@ namespace brilenix.ViewModels.DappsViewModels
         public DappInfoViewModel SelectedDapp
         {
             get => _selectedDapp;
-            set
-            {
-                if (!SetProperty(ref _selectedDapp, value) || value == null)
-                    return;
-
-                SelectedDapp = null;
-                NavigationService.PushAsync(new DappInfoPage(value));
-            }
+            set => Pick(ref _selectedDapp, value, dapp => NavigationService.PushAsync(new DappInfoPage(dapp)));
         }
     }
 
