@@ -52,6 +52,10 @@ namespace Tests
             var app = new AppRun();
             app.Tap("Bitcoin");
             Assert.Contains("new", app.Tap("bc1qunused"));
+            app.Back();
+            app.Back();
+            app.Tap("(ic_menu)", "Kolibri USD");
+            Assert.Contains("tz1funded000000000000000000000000aa 40 KUSD /  100 XTZ", app.Tap("[My addresses]"));
 
             var account = ((App)Application.Current).Account;
             var tokenAddress = account.GetAddresses("KUSD").Single();
