@@ -57,6 +57,5 @@ namespace Brilenix.Wallet.Tzip12
     {
         public string Name { get; set; }
         public string Symbol { get; set; }
-        public string DisplayUri { get; set; }
     }
 }

@@ -72,7 +72,7 @@ namespace brilenix.ViewModels.CurrencyViewModels
         {
             if (Currency.IsCollectible)
             {
-                var token = new Token { Name = Currency.Description, Symbol = Currency.Name, DisplayUri = Currency.Preview };
+                var token = new Token { Name = Currency.Description, Symbol = Currency.Name };
                 return NavigationService.PushAsync(new NftPage { BindingContext = new NftViewModel(token) });
             }
 
