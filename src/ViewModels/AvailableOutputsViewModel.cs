@@ -131,7 +131,7 @@ namespace brilenix.ViewModels
         public SelectOutputsViewModel(IAccount account, CurrencyConfig currency, IEnumerable<BitcoinOutput> selected)
             : base(account, currency, selected)
         {
-            _selectAll = AllOutputs.Count > 0 && AllOutputs.All(output => output.IsSelected);
+            _selectAll = AllAreSelected;
             SelectAllCommand = new Command(() =>
             {
                 foreach (var output in AllOutputs)
@@ -175,6 +175,8 @@ namespace brilenix.ViewModels
 
         public ICommand SearchCommand { get; }
 
+        private bool AllAreSelected => AllOutputs.Count > 0 && AllOutputs.All(output => output.IsSelected);
+
         protected override IEnumerable<OutputViewModel> Order(IEnumerable<OutputViewModel> outputs)
         {
             var sorted = _sortByAddress
@@ -186,7 +188,7 @@ namespace brilenix.ViewModels
         protected override void OnSelectionChanged()
         {
             base.OnSelectionChanged();
-            SelectAll = AllOutputs.Count > 0 && AllOutputs.All(output => output.IsSelected);
+            SelectAll = AllAreSelected;
         }
     }
 }
