@@ -1,9 +1,0 @@
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-
-namespace brilenix.Views.Collectibles
-{
-    public partial class NftPage : ContentPage
-    {
-    }
-}
