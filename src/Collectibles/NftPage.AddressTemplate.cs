@@ -6,7 +6,7 @@ namespace brilenix.Views.Collectibles
 {
     public partial class NftPage
     {
-        private sealed partial class cv
+        private sealed partial class AddressTemplateLoader
         {
             internal object LoadDataTemplate()
             {

@@ -15,7 +15,7 @@ namespace brilenix.Views.Collectibles
                 SelectionMode = ListViewSelectionMode.None,
                 BackgroundColor = Color.Transparent,
                 Footer = "",
-                ItemTemplate = new DataTemplate(new cv().LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new AddressTemplateLoader().LoadDataTemplate)
             };
             addressesListView.SetBinding(ListView.ItemsSourceProperty, "Addresses");
 

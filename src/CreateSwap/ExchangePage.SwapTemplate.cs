@@ -9,7 +9,7 @@ namespace brilenix.Views.CreateSwap
 {
     public partial class ExchangePage : ContentPage
     {
-        private sealed partial class ce
+        private sealed partial class SwapTemplateLoader
         {
             internal object LoadDataTemplate()
             {

@@ -18,7 +18,7 @@ namespace brilenix.Views.CreateSwap
                 BackgroundColor = Color.Transparent,
                 Footer = "",
                 GroupHeaderTemplate = CreateDateGroupHeaderTemplate(),
-                ItemTemplate = new DataTemplate(new ce().LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new SwapTemplateLoader().LoadDataTemplate)
             };
             swapsListView.SetBinding(ListView.ItemsSourceProperty, "Groups");
 
