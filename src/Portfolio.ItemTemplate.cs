@@ -161,7 +161,6 @@ namespace brilenix.Views
 
         private sealed class ItemTemplateLoader
         {
-            internal object[] parentValues;
             internal Portfolio root;
 
             internal object LoadDataTemplate() => root.LoadCurrencyItemTemplate();

@@ -158,9 +158,7 @@ namespace brilenix.Views
 
             // item template
             var templateLoader = new ItemTemplateLoader { root = this };
-            var itemTemplate = new DataTemplate(templateLoader.LoadDataTemplate);
-            templateLoader.parentValues = new object[] { itemTemplate, listView, rootLayout, this };
-            listView.ItemTemplate = itemTemplate;
+            listView.ItemTemplate = new DataTemplate(templateLoader.LoadDataTemplate);
 
             rootLayout.Children.Add(listView);
 
@@ -288,7 +286,7 @@ namespace brilenix.Views
 
         private static BindingBase Translate(string key)
         {
-            return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = key }).ProvideValue(null);
+            return new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private object StaticResource(string key)

@@ -227,7 +227,7 @@ namespace brilenix.Views
 
         private static BindingBase Translate(string key)
         {
-            return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = key }).ProvideValue(null);
+            return new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private static void SetThemeResource(BindableObject target, BindableProperty property, string lightKey, string darkKey)

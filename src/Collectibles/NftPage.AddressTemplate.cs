@@ -12,15 +12,10 @@ namespace brilenix.Views.Collectibles
             {
                 var cell = new CustomViewCell();
 
-                var selectedBackground = new AppThemeBindingExtension
-                {
-                    Dark = Application.Current?.Resources["ListViewSelectedBackgroundColorDark"],
-                    Light = Application.Current?.Resources["ListViewSelectedBackgroundColor"]
-                };
                 cell.SetOnAppTheme(
                     CustomViewCell.SelectedBackgroundColorProperty,
-                    selectedBackground.Light,
-                    selectedBackground.Dark);
+                    Application.Current?.Resources["ListViewSelectedBackgroundColor"],
+                    Application.Current?.Resources["ListViewSelectedBackgroundColorDark"]);
 
                 var grid = new Grid
                 {

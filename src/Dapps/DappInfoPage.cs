@@ -232,7 +232,7 @@ namespace brilenix.Views.Dapps
             (Color)Application.Current.Resources[key];
 
         private static BindingBase Translate(string key) =>
-            ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = key }).ProvideValue(null);
+            new TranslateExtension { Text = key }.ProvideValue(null);
 
         private static Grid CreateInfoGrid()
         {

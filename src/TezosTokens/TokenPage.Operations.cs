@@ -38,7 +38,7 @@ namespace brilenix.Views.TezosTokens
             }
             else if (args.SelectedItem is MoreTransactionsViewModel)
             {
-                await (token.Account as TezosTokenAccountViewModel)!.LoadMoreItemsAsync();
+                await token.Account.LoadMoreItemsAsync();
             }
 
             ((ListView)sender).SelectedItem = null;
