@@ -71,19 +71,19 @@ namespace brilenix.Views
                 };
 
                 labelAddress.SetDynamicResource(VisualElement.StyleProperty, "MainTextH4");
-                labelAddress.SetBinding(Label.TextProperty, nameof(brilenix.ViewModels.AddressViewModel.Address));
+                labelAddress.SetBinding(Label.TextProperty, nameof(brilenix.ViewModels.OutputViewModel.Address));
                 Grid.SetColumn(labelAddress, 1);
                 itemGrid.Children.Add(labelAddress);
 
                 var balanceSpan = new Span();
                 balanceSpan.SetBinding(
                     Span.TextProperty,
-                    new Binding(nameof(brilenix.ViewModels.AddressViewModel.Balance), stringFormat: "{0:0.#########}"));
+                    new Binding(nameof(brilenix.ViewModels.OutputViewModel.Balance), stringFormat: "{0:0.#########}"));
 
                 var currencySpan = new Span();
                 currencySpan.SetBinding(
                     Span.TextProperty,
-                    $"{nameof(brilenix.ViewModels.AddressViewModel.Config)}.Name");
+                    $"{nameof(brilenix.ViewModels.OutputViewModel.Config)}.Name");
 
                 var labelAmount = new Label
                 {
